@@ -1,0 +1,132 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using DalsaVio.Model;
+using Rg.Plugins.Popup.Extensions;
+using Newtonsoft.Json;
+using DalsaVio.Provider;
+using DalsaVio.Views;
+
+namespace DalsaVio.Views.Borclar
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class BorcBasvuruOnay : ContentPage
+    {
+        DebtApplyModel _basvuru = new DebtApplyModel();
+        ServiceManager servis = new ServiceManager();
+        public BorcBasvuruOnay(DebtApplyModel basvuru)
+        {
+            InitializeComponent();
+
+            this.BindingContext = basvuru;
+
+            _basvuru = basvuru;
+
+            if (basvuru.OdemeKanali == 0)
+            {
+                lytBanka.IsVisible = true;
+            }
+
+            else
+            {
+                lytPlatin.IsVisible = true;
+            }
+
+
+        }
+
+        //Borç başvurusunu Onaylayana kadar
+
+        private async void btnOnay_Clicked(object sender, EventArgs e)
+        {
+            
+
+            LoadingPopupPage loadingPage = new LoadingPopupPage();
+            await Navigation.PushPopupAsync(loadingPage);
+
+            _basvuru.WinzartId = 2;
+
+            var Sonuc = await servis.DeptAppyProcess(_basvuru);
+
+            await Navigation.RemovePopupPageAsync(loadingPage);
+
+            if (Sonuc.Result == false)
+            {
+                await DisplayAlert("Dikkat", Sonuc.Message, "Tamam");
+
+                return;
+            }
+
+            else
+            {
+                DebtApplyModel SMSSonuc = JsonConvert.DeserializeObject<DebtApplyModel>(Sonuc.Data.ToString());
+
+                _basvuru = SMSSonuc;
+
+
+                lytDogrula.IsVisible = true;
+
+
+            }
+        }
+
+        int sifre_deneme = 0;
+
+        private async void btnDogrula_Clicked(object sender, EventArgs e)
+        {
+
+            if (string.IsNullOrEmpty(txtSmsSifre.Text))
+            {
+                await DisplayAlert("Dikkat!", "Lütfen SMS Onay Kodunu Girin..", "Tamam");
+
+            }
+            else
+            {
+                if (txtSmsSifre.Text == _basvuru.GuvenlikKodu)
+                {
+                    _basvuru.WinzartId = 3;
+
+                    LoadingPopupPage loadingPage = new LoadingPopupPage();
+                    await Navigation.PushPopupAsync(loadingPage);
+
+
+                    var Sonuc = await servis.DeptAppyProcess(_basvuru);
+
+                    await Navigation.RemovePopupPageAsync(loadingPage);
+
+                    if (Sonuc.Result == false)
+                    {
+                        await DisplayAlert("Hata", Sonuc.Message.ToString(), "Tamam");
+
+                    }
+
+                    else
+                    {
+                        // Başvurunuz oluşturuldu basarılı sayfası göster
+
+                        await Navigation.PushModalAsync(new IslemSonuc(Sonuc.Message.ToString()));
+
+                    }
+                }
+
+                else
+                {
+                    sifre_deneme += 1;
+
+                    await DisplayAlert("Dikkat:", string.Format("{0} Hatalı Giriş Yaptınız.", sifre_deneme.ToString()), "Tamam");
+
+                    if (sifre_deneme == 3)
+                    {
+                        await Navigation.PushModalAsync(new IslemSonuc("Başvuru İptal Edildi.."));
+                    }
+
+
+
+                }
+
+            }
+
+        }
+
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Rg.Plugins.Popup.Extensions;
+using DalsaVio.Provider;
+using DalsaVio.Model;
+
+namespace DalsaVio.Views.Borclar
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class MahsupBasvuruHesapSonuc : ContentPage
+	{
+        MahsupModel mahsup = new MahsupModel();
+        ServiceManager servis = new ServiceManager();
+
+        public MahsupBasvuruHesapSonuc (MahsupModel mahsupSonuc)
+		{
+			InitializeComponent ();
+
+            mahsup = mahsupSonuc;
+
+            // Convert.ToDecimal and "{0:C}" follow the current culture, so the currency symbol and
+            // separators depend on the device locale.
+            txtNrbAnapara.Text = string.Format("{0:C}", Convert.ToDecimal(mahsupSonuc.PnbMahsupAnapara));
+            txtNrbFaiz.Text = string.Format("{0:C}", Convert.ToDecimal(mahsupSonuc.PnbMahsupFaiz));
+            // PnbOran is not passed through Convert.ToDecimal, so "{0:C}" formats the rate as
+            // currency only if its type is numeric.
+            NrbFaizAcikalama.Text = string.Format("Karpayı {0:C}", mahsupSonuc.PnbOran);
+            txtNrbTaksitTutari.Text = string.Format("{0:C}", Convert.ToDecimal(mahsupSonuc.PnbYeniAylikOdeme));
+            txtNrbTaksitSayisi.Text = mahsupSonuc.PnbTaksit.ToString();
+        }
+
+        async void btnMahsupOnayla_Clicked(object sender,EventArgs e)
+        {
+            // These fixed values are set on the shared model just before it is submitted.
+            mahsup.WinzartId = 3;
+            mahsup.BasvuruKanali = 309;
+            // gösterilecek popup sayfası...
+            LoadingPopupPage loadingPage = new LoadingPopupPage();
+            //  popup sayfasını açtık...
+            await Navigation.PushPopupAsync(loadingPage);
+
+            // ...kodlar devam ederken bu nesne ile popup sayfası kapatılacak
+            MobileResult Sonuc = await servis.MahsupProcess(mahsup);
+
+            // The popup is removed before either branch, so it never stays open over the alert or
+            // the result page.
+            await Navigation.RemovePopupPageAsync(loadingPage);
+            if (Sonuc.Result == false)
+            {
+                await DisplayAlert("Hata", Sonuc.Message.ToString(), "Tamam");
+            }
+            else
+            {
+                await Navigation.PushModalAsync(new IslemSonuc(Sonuc.Message));
+            }
+        }
+	}
+}

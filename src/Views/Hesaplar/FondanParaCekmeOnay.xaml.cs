@@ -1,0 +1,61 @@
+using Rg.Plugins.Popup.Extensions;
+using System;
+using DalsaVio.Model;
+using DalsaVio.Provider;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DalsaVio.Views.Hesaplar
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class FondanParaCekmeOnay : ContentPage
+    {
+        WithdrawModel _basvuru = new WithdrawModel();
+        ServiceManager servis = new ServiceManager();
+        int sifre_deneme = 0;
+        public FondanParaCekmeOnay(WithdrawModel basvuru)
+        {
+            InitializeComponent();
+
+            lblTelefon.Text = $"{basvuru.GsmTel ?? ""} Nolu telefonunuza gönderilen onay kodunu girin.";
+
+            _basvuru = basvuru;
+        }
+
+        private async void btnOnay_Clicked(object sender, EventArgs e)
+        {
+            if (string.IsNullOrEmpty(txtSmsSifre.Text))
+            {
+                await DisplayAlert("Dikkat!", "Lütfen SMS Onay Kodunu Girin..", "Tamam");
+                return;
+            }
+
+            if (txtSmsSifre.Text == _basvuru.SecurtCode)
+            {
+                _basvuru.WinzartId = 3;
+                LoadingPopupPage loadingPage = new LoadingPopupPage();
+                await Navigation.PushPopupAsync(loadingPage);
+
+                MobileResult Sonuc = await servis.FonWithdraw(_basvuru);
+
+                await Navigation.RemovePopupPageAsync(loadingPage);
+
+                if (!Sonuc.Result)
+                {
+                    await DisplayAlert("Hata", Sonuc.Message.ToString(), "Tamam");
+                    return;
+                }
+                await Navigation.PushModalAsync(new IslemSonuc(Sonuc.Message.ToString()));
+            }
+            else
+            {
+                sifre_deneme++;
+                await DisplayAlert("Dikkat:", $"{sifre_deneme.ToString()} Hatalı Giriş Yaptınız.", "Tamam");
+                if (sifre_deneme == 3)
+                {
+                    await Navigation.PushModalAsync(new IslemSonuc("Başvuru İptal Edildi.."));
+                }
+            }
+        }
+    }
+}

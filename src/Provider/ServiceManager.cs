@@ -20,7 +20,11 @@ namespace DalsaVio.Provider
     /// </summary>
     public class ServiceManager
     {
-        string Url = "https://rest.memberfund.example/Service/";
+        /// <summary>
+        /// The member service's address; DALSAVIO_URL points the app at another one (e.g. a local
+        /// server).
+        /// </summary>
+        string Url = Environment.GetEnvironmentVariable("DALSAVIO_URL") ?? "https://rest.memberfund.example/Service/";
 
         /// <summary>
         /// Set again by GetClient and Token before each request. The public methods read it right
@@ -352,6 +356,58 @@ namespace DalsaVio.Provider
                 return ConnectionError();
             }
             var response = await client.GetAsync(Url + "Hesap/CreatePeriod");
+            var result = await response.Content.ReadAsStringAsync();
+            var jsonResult = JsonConvert.DeserializeObject<MobileResult>(result);
+            return jsonResult;
+        }
+
+        public async Task<MobileResult> GetBordroPeriod(int KimlikPK)
+        {
+            HttpClient client = await GetClient();
+            if (!IsConnected)
+            {
+                return ConnectionError();
+            }
+            var response = await client.GetAsync(Url + "Hesap/CreatePeriod?KimlikPK=" + KimlikPK);
+            var result = await response.Content.ReadAsStringAsync();
+            var jsonResult = JsonConvert.DeserializeObject<MobileResult>(result);
+            return jsonResult;
+        }
+
+        public async Task<MobileResult> GetKaynakHesapDoldur(int KimlikPK)
+        {
+            HttpClient client = await GetClient();
+            if (!IsConnected)
+            {
+                return ConnectionError();
+            }
+            var response = await client.GetAsync(Url + "Hesap/KaynakHesapDoldur?KimlikPK=" + KimlikPK);
+            var result = await response.Content.ReadAsStringAsync();
+            var jsonResult = JsonConvert.DeserializeObject<MobileResult>(result);
+            return jsonResult;
+        }
+
+        public async Task<MobileResult> GetWithdrawInstallment(int KimlikPK)
+        {
+            HttpClient client = await GetClient();
+            if (!IsConnected)
+            {
+                return ConnectionError();
+            }
+            var response = await client.GetAsync(Url + "Hesap/WithdrawInstallment?KimlikPK=" + KimlikPK);
+            var result = await response.Content.ReadAsStringAsync();
+            var jsonResult = JsonConvert.DeserializeObject<MobileResult>(result);
+            return jsonResult;
+        }
+
+        public async Task<MobileResult> GetHesapFonDoldur(int KimlikPK)
+        {
+            HttpClient client = await GetClient();
+            if (!IsConnected)
+            {
+                return ConnectionError();
+            }
+            var response = await client.GetAsync(Url + "Hesap/HesapFonDoldur?KimlikPK=" + KimlikPK);
             var result = await response.Content.ReadAsStringAsync();
             var jsonResult = JsonConvert.DeserializeObject<MobileResult>(result);
             return jsonResult;

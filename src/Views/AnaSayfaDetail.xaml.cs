@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 using System.Windows.Input;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using DalsaVio.navPages;
 using DalsaVio.Provider;
 using Newtonsoft.Json;
 using DalsaVio.Model;

@@ -1,28 +1,11 @@
 using System;
 
 using Xamarin.Forms;
-using DalsaVio.View;
-using DalsaVio.Model;
-using DalsaVio.Services;
-using Plugin.Connectivity;
-using System.Diagnostics;
 
 namespace DalsaVio.Views.Borclar
 {
 	public partial class Borclarim : TabbedPage
 	{		
-		/// <summary>
-		/// Casts assume a ViewCell sender whose BindingContext is a KasaBorclar. Any other context
-		/// throws, and a null Aciklama throws before the background is changed.
-		/// </summary>
-		void BorcTaleplerim_ViewCell_Appearing(object sender, EventArgs e)
-		{
-			var listItem = (KasaBorclar)((ViewCell)sender).BindingContext;
-			Debug.WriteLine("Appearing " + listItem.Aciklama.ToString());
-
-			((ViewCell)sender).View.BackgroundColor = Color.LightGray;
-		}
-
 		DataTemplate BorcTaleplerimItemTemplate()
 		{
 			// A fresh view tree is built for every cell, and nothing is shared between rows.

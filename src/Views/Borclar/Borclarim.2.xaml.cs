@@ -2,11 +2,8 @@ using System;
 using System.Linq;
 using Xamarin.Forms;
 using Newtonsoft.Json.Linq;
-using System.Linq;
-using DalsaVio.NetworkConnections;
-using DalsaVio.ViewModel;
+using DalsaVio.Helpers;
 using Rg.Plugins.Popup.Extensions;
-using DalsaVio.Models;
 
 namespace DalsaVio.Views.Borclar
 {
@@ -19,11 +16,6 @@ namespace DalsaVio.Views.Borclar
         ToolbarItem btnBorcTalepSil;
         ListView lstBorcTaleplerim;
         Image imgButton;
-
-        public Borclarim()
-        {
-            InitializeComponent();
-        }
 
         void InitializeComponent()
         {
@@ -329,21 +321,11 @@ namespace DalsaVio.Views.Borclar
             Children.Add(talepSayfasi);
         }
 
-        async void btnAktifBorclar_Clicked(object sender, EventArgs e)
-        {
-            // The filter button is highlighted only after the load is awaited, so the colour
-            // changes once that load has finished.
-            await Get_Borclar($"qShowActiveOnly=true");
-            btnAktifBorclar.BackgroundColor = Constants.RecordSelectColor;
-            btnTumBorclar.BackgroundColor = Color.White;
-        }
+        object LoadBorclarimTemplate() => SenetSatiriTemplate().CreateContent();
 
-        async void btnTumBorclar_Clicked(object sender, EventArgs e)
-        {
-            await Get_Borclar($"qShowActiveOnly=false");
-            btnTumBorclar.BackgroundColor = Constants.RecordSelectColor;
-            btnAktifBorclar.BackgroundColor = Color.White;
-        }
+        object LoadOdemePlaniTemplate() => new BorcSatiriSablonu { root = this }.LoadDataTemplate();
+
+        object LoadBorcTaleplerimTemplate() => BorcTaleplerimItemTemplate().CreateContent();
 
         /// <summary>
         /// OnAppearing runs each time the page is shown, so this flag keeps the extra toolbar item
@@ -364,10 +346,6 @@ namespace DalsaVio.Views.Borclar
                 ToolbarItems.Add(toolbarArtir);
 
             }
-           
-            // Runs on every appearance, not just the first, so the figures are recalculated each
-            // time the page comes back into view.
-            DodHesapla();
         }
 
         void Visible_Toolbar()

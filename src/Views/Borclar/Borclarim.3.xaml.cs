@@ -2,33 +2,11 @@ using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DalsaVio.ViewModels.Borclar;
-using DalsaVio.Views.Borclar;
-using DalsaVio.Models;
-using DalsaVio.Helpers;
-using DalsaVio.ViewModels;
-using Rg.Plugins.Popup.Services;
 
 namespace DalsaVio.Views.Borclar
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Borclarim : TabbedPage
     {
-        /// <summary>
-        /// Page counters for the two tabs, starting at 1. Each is raised before the next page is
-        /// requested, so it always names the last page asked for.
-        /// </summary>
-        private int borclarimPage = 1, alacaklarimPage = 1;
-        public event EventHandler NavigationWebView;
-        BorclarimViewModel model = new BorclarimViewModel();
-        public Borclarim ()
-		{
-			InitializeComponent ();
-            // Takes the handler from the BindingContext set up by InitializeComponent, so it has
-            // to run after that call. This is a different instance from the model field.
-            NavigationWebView = ((BorclarimViewModel)this.BindingContext).Navigation.NavigationWebView;
-        }
-
         /// <summary>
         /// Builds the card for one note. Five equal star columns hold number/date,
         /// account/instalments, principal/interest, paid/monthly payment and the balance.
@@ -114,76 +92,6 @@ namespace DalsaVio.Views.Borclar
             };
             label.SetBinding(Label.TextProperty, new Binding(path, stringFormat: stringFormat));
             return label;
-        }
-
-        /// <summary>
-        /// Loads the next page once a card near the end of the loaded rows appears. Pages appear to
-        /// hold 10 rows.
-        /// </summary>
-        private void ViewCell_Appearing(object sender, EventArgs e)
-        {
-            int row;
-            if (sender is ViewCell)
-            {
-                var vw = sender as ViewCell;
-                if (vw.BindingContext is odenecek)
-                {
-                    BorclarimViewModel vm =(BorclarimViewModel)this.BindingContext;
-                    row = vm.BorclarimListe.IndexOf((odenecek)vw.BindingContext);
-                        // Loads early, five rows before the end. On page 1, row 5 (the sixth item)
-                        // asks for page 2; on page 2, row 15 asks for page 3.
-                        if (row >= 10*borclarimPage - 5)
-                        {
-                            // Raised before the request, so later cards past the threshold do not
-                            // ask for the same page again.
-                            borclarimPage++;
-                            vm.getBorclarim(borclarimPage);
-                        }
-                }
-                else if (vw.BindingContext is odenecek)
-                {
-                    BorclarimViewModel vm = (BorclarimViewModel)this.BindingContext;
-                    row = vm.AlacaklarimListesi.IndexOf((odenecek)vw.BindingContext);
-                    if (row >= 10 * alacaklarimPage - 5)
-                    {
-                        alacaklarimPage++;
-                        vm.getAlacaklarim(alacaklarimPage);
-                    }
-                }
-            }
-        }
-
-        /// <summary>
-        /// Selecting an entry opens its details. The handler then clears the selection so the same
-        /// entry can be tapped again.
-        /// </summary>
-        private void odemeListesi_ItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            if (((ListView)sender).SelectedItem == null)
-            {
-                // Clearing SelectedItem fires this handler again with null, and this return ends
-                // that second call.
-                return;
-            }
-            else if (((ListView)sender).SelectedItem is odeme)
-            {
-                // The selection is passed to the model field, not to the page's BindingContext.
-                model.goToOdemelerPage((odeme)((ListView)sender).SelectedItem);
-            }
-            ((ListView)sender).SelectedItem = null;
-        }
-
-        private void odenecekListesi_ItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            if (((ListView)sender).SelectedItem == null)
-            {
-                return;
-            }
-            else if (((ListView)sender).SelectedItem is odenecek)
-            {
-                model.goToOdenecekPage((odenecek)((ListView)sender).SelectedItem);
-            }
-            ((ListView)sender).SelectedItem = null;
         }
     }
 }

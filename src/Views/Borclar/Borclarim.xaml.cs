@@ -165,6 +165,10 @@ namespace DalsaVio.Views.Borclar
             await Navigation.PushPopupAsync(loadingPage);
             await GetDebits(loginResult.KimlikPK, false);
             await Navigation.RemovePopupPageAsync(loadingPage);
+            // The filter button is highlighted only after the load is awaited, so the colour
+            // changes once that load has finished.
+            btnAktifBorclar.BackgroundColor = Constants.RecordSelectColor;
+            btnTumBorclar.BackgroundColor = Color.White;
         }
 
         private async void btnTumBorclar_Clicked(object sender, EventArgs e)
@@ -173,6 +177,8 @@ namespace DalsaVio.Views.Borclar
             await Navigation.PushPopupAsync(loadingPage);
             await GetDebits(loginResult.KimlikPK, true);
             await Navigation.RemovePopupPageAsync(loadingPage);
+            btnTumBorclar.BackgroundColor = Constants.RecordSelectColor;
+            btnAktifBorclar.BackgroundColor = Color.White;
         }
 
         private void lstBorcTaleplerim_ItemSelected(object sender, SelectedItemChangedEventArgs e)

@@ -1,21 +1,9 @@
 using Newtonsoft.Json.Linq;
-using Rg.Plugins.Popup.Events;
-using DalsaVio.Connectivity;
-using DalsaVio.Popup;
-using DalsaVio.Views.Ayarlar.TTBP;
-using DalsaVio.Views.Hesaplar.EvrenBotProje;
-using DalsaVio.Views.Hesaplar.MerkezBankProje;
-using DalsaVio.Views.Mesajlar;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace DalsaVio.Views.Hesaplar {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Hesaplarim : TabbedPage {
-        public Hesaplarim() {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the row template for the asset list; each call creates a fresh DataTemplate, and
         /// its factory runs once per cell the list realizes, so every row gets its own controls.

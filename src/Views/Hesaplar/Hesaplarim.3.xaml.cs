@@ -4,7 +4,7 @@ namespace DalsaVio.Views.Hesaplar
 {
     public partial class Hesaplarim : TabbedPage
     {
-        private sealed class AccountRowTemplate
+        private sealed partial class AccountRowTemplate
         {
             /// <summary>
             /// Each call builds new labels and a new cell, so rows never share view instances.

@@ -2,10 +2,11 @@ using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
-using DalsaVio.DataBase.Model;
-using DalsaVio.Helper.Database;
+using System.Linq;
+using System.Threading.Tasks;
+using DalsaVio.Helpers;
 using DalsaVio.Model;
-using DalsaVio.MyPopUp;
+using DalsaVio.Provider;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -17,7 +18,10 @@ namespace DalsaVio.Views.Hesaplar
         Int32 bordronunAyi;
         Int32 bordronunYili;
         double sonAidatTutari;
-        Aidat seciliAidat;
+        HesapModel seciliAidat;
+        HesapModel seciliFon;
+        ServiceManager servis = new ServiceManager();
+        Kimlik loginResult = JsonConvert.DeserializeObject<Kimlik>(Settings.GetSession("LoginUser"));
 
         ListView lstVarliklarim;
         Label msgFon;
@@ -46,6 +50,7 @@ namespace DalsaVio.Views.Hesaplar
         public Hesaplarim()
         {
             InitializeComponent();
+            SekmeleriOlustur();
             VarliklariYukle();
             FonlariYukle();
             // Selecting "Para Çek" happens after InitializeComponent has added all four tabs and
@@ -60,11 +65,10 @@ namespace DalsaVio.Views.Hesaplar
             lblBordroAy.Text = bordronunAyi.ToString();
             lblBordroYil.Text = bordronunYili.ToString();
             BordroGetir();
-            MyGlobal.Page = 1;
             AidatGuncelleGetir();
         }
 
-        private void InitializeComponent()
+        private void SekmeleriOlustur()
         {
             Title = "Fon İşlemleri";
             FlexLayout.SetAlignSelf(this, FlexAlignSelf.Center);
@@ -75,7 +79,7 @@ namespace DalsaVio.Views.Hesaplar
             hesaplarYigini.Children.Add(BaslikCercevesiOlustur(":: Varlıklarım"));
             lstVarliklarim = new ListView();
             lstVarliklarim.ItemSelected += OnItemSelected;
-            var varlikSablonu = new VarlikSablonu { root = this };
+            var varlikSablonu = new BalanceRowTemplate { root = this };
             var varlikTemplate = new DataTemplate(varlikSablonu.LoadDataTemplate);
             varlikSablonu.parentValues = new object[] { varlikTemplate, lstVarliklarim, hesaplarYigini, hesaplarSayfasi, this };
             lstVarliklarim.ItemTemplate = varlikTemplate;
@@ -97,7 +101,7 @@ namespace DalsaVio.Views.Hesaplar
             paraCekYigini.Children.Add(msgFon);
             lstFonlarim = new ListView { VerticalOptions = LayoutOptions.StartAndExpand };
             lstFonlarim.ItemSelected += lstFonlarim_ItemSelected;
-            var fonSablonu = new FonSablonu { root = this };
+            var fonSablonu = new BalanceRowTemplate { root = this };
             var fonTemplate = new DataTemplate(fonSablonu.LoadDataTemplate);
             fonSablonu.parentValues = new object[] { fonTemplate, lstFonlarim, paraCekYigini, paraCekSayfasi, this };
             lstFonlarim.ItemTemplate = fonTemplate;
@@ -144,7 +148,7 @@ namespace DalsaVio.Views.Hesaplar
             var aidatListeYigini = new StackLayout();
             lstAidatGuncelle = new ListView { HasUnevenRows = true };
             lstAidatGuncelle.ItemSelected += lstAidatGuncelle_ItemSelected;
-            var aidatSablonu = new AidatSablonu { root = this };
+            var aidatSablonu = new AccountRowTemplate { root = this };
             var aidatTemplate = new DataTemplate(aidatSablonu.LoadDataTemplate);
             aidatSablonu.parentValues = new object[] { aidatTemplate, lstAidatGuncelle, aidatListeYigini, aidatYigini, aidatSayfasi, this };
             lstAidatGuncelle.ItemTemplate = aidatTemplate;
@@ -405,41 +409,75 @@ namespace DalsaVio.Views.Hesaplar
         {
         }
 
+        void OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            var item = (HesapModel)e.SelectedItem;
+            ((ListView)sender).SelectedItem = null;
+            if (item != null)
+                Navigation.PushAsync(new HesapDetay(item));
+        }
+
         private void lstFonlarim_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-
+            if (e.SelectedItem == null)
+                return;
+            seciliFon = (HesapModel)e.SelectedItem;
+            txtSecilenFon.Text = seciliFon.HesapTanimAdi;
         }
 
-        void AidatGuncelleGetir()
+        async void AidatGuncelleGetir()
         {
-            lstAidatGuncelle.ItemsSource = AidatGuncelleList();
+            lstAidatGuncelle.ItemsSource = await AidatGuncelleList();
         }
 
-        void FonlariYukle()
+        async void FonlariYukle()
         {
             msgFon.IsVisible = false;
-            lstFonlarim.ItemsSource = FonlarimGetir();
+            lstFonlarim.ItemsSource = await FonlarimGetir();
             // FonlarimGetir is called a second time here, so the empty-list check runs on a
             // separate fetch from the list that is shown.
-            if (FonlarimGetir().Count == 0)
+            if ((await FonlarimGetir()).Count == 0)
                 msgFon.IsVisible = true;
             else
                 msgFon.IsVisible = false;
             // The assets list is filled here, not in VarliklariYukle, which has an empty body.
-            lstVarliklarim.ItemsSource = VarliklarimGetir();
+            lstVarliklarim.ItemsSource = await VarliklarimGetir();
         }
 
-        public List<Varlik> VarliklarimGetir()
+        public async Task<List<HesapModel>> VarliklarimGetir()
         {
-            return AsenkronServisIslemleri.ExecuteNew<List<Varlik>>(ConstantClass.GetYonetimWebServisUrl("Fon/GetVarliklarim"), Method.POST, JsonConvert.SerializeObject(new DalsaVio.Model.Varliklarim() { KullaniciId = GlobalVariable.Kullanici.Id}));
+            var Sonuc = await servis.GetFons(loginResult.KimlikPK);
+            return Sonuc.Result ? JsonConvert.DeserializeObject<List<HesapModel>>(Sonuc.Data.ToString()) : new List<HesapModel>();
         }
 
-        private void btnTelep_Clicked(object sender, EventArgs e)
+        /// <summary>
+        /// The active funds (status 172), which money can be withdrawn from and whose dues can be
+        /// changed.
+        /// </summary>
+        public async Task<List<HesapModel>> FonlarimGetir()
         {
-            var sonuc = FonTalepOlustur();
-            if (sonuc.Success)
+            return (await VarliklarimGetir()).Where(w => w.HesapDurumu == 172).ToList();
+        }
+
+        Task<List<HesapModel>> AidatGuncelleList() => FonlarimGetir();
+
+        /// <summary>
+        /// First step of a withdrawal from the chosen fund; the service answers with the
+        /// application (bank, amount in words, payment date) that FondanParaCekmeBasvuru shows.
+        /// </summary>
+        Task<MobileResult> FonTalepOlustur()
+        {
+            decimal.TryParse(txtTalepTutari.Text, out decimal tutar);
+            return servis.FonWithdraw(new WithdrawModel { KimlikFk = loginResult.KimlikPK, Hesap = seciliFon, Amount = tutar, WinzartId = 1 });
+        }
+
+        private async void btnTelep_Clicked(object sender, EventArgs e)
+        {
+            var sonuc = await FonTalepOlustur();
+            if (sonuc.Result)
             {
-                DisplayAlert("Bilgilendirme", "Fon Talebiniz Kaydedilmiştir..", "Tamam");
+                await DisplayAlert("Bilgilendirme", "Fon Talebiniz Kaydedilmiştir..", "Tamam");
+                await Navigation.PushAsync(new FondanParaCekmeBasvuru(JsonConvert.DeserializeObject<WithdrawModel>(sonuc.Data.ToString())));
             }
             else
             {
@@ -486,27 +524,28 @@ namespace DalsaVio.Views.Hesaplar
             BordroGetir();
         }
         /// <summary>
-        /// Each totals label falls back to "0" when its value is null. The list lstBordro is never
-        /// given data in this method, so only the three totals change.
+        /// Shows the payroll rows of the chosen period and their totals.
         /// </summary>
-        void BordroGetir()
+        async void BordroGetir()
         {
-            HomePageViewModel home = HomePage();
-            lblToplamBorc.Text = home.bordroToplamlari.toplamBorc == null ? "0" : home.bordroToplamlari.toplamBorc.ToString();
-            lblToplamTahsilat.Text = home.bordroToplamlari.toplamTahsilat == null ? "0" : home.bordroToplamlari.toplamTahsilat.ToString();
-            lblToplamKalan.Text = home.bordroToplamlari.kalan == null ? "0" : home.bordroToplamlari.kalan.ToString();
+            List<BordroModel> home = await HomePage();
+            lstBordro.ItemsSource = home;
+            lblToplamBorc.Text = home.Sum(s => s.ToplamTahakkuk).ToString();
+            lblToplamTahsilat.Text = home.Sum(s => s.TahsilatToplam).ToString();
+            lblToplamKalan.Text = home.Sum(s => s.Kalan).ToString();
         }
 
         /// <summary>
         /// The server returns data for the month and year held in the fields, so every change to
         /// them must be followed by a call here.
         /// </summary>
-        public HomePageViewModel HomePage()
+        public async Task<List<BordroModel>> HomePage()
         {
-            return AsenkronServisIslemleri.ExecuteNew<HomePageViewModel>(ConstantClass.GetYonetimWebServisUrl("Fon/GetAcilisBilgileri"), Method.POST, JsonConvert.SerializeObject(new DalsaVio.Model.AcilisBilgileri() { Ay = bordronunAyi, Yil = bordronunYili, KullaniciId = GlobalVariable.Kullanici.Id }));
+            var Sonuc = await servis.GetBordro(loginResult.KimlikPK, $"{bordronunYili}{bordronunAyi:00}");
+            return Sonuc.Result ? JsonConvert.DeserializeObject<List<BordroModel>>(Sonuc.Data.ToString()) : new List<BordroModel>();
         }
 
-        private void btnAidatGuncelle_Clicked(object sender, EventArgs e)
+        private async void btnAidatGuncelle_Clicked(object sender, EventArgs e)
         {
             double aidatTutar = 0;
             // TryParse uses the current culture, so the decimal separator the user types must
@@ -520,15 +559,12 @@ namespace DalsaVio.Views.Hesaplar
                 // seciliAidat is null, so the next line cannot run.
                 if (sonAidatTutari <= aidatTutar && aidatTutar <= 1000)
                 {
-                    Helper.DatabaseManagement dbManagement = new Helper.DatabaseManagement();
-                    var sonuc = dbManagement.AidatGuncelleSP(seciliAidat.Id, aidatTutar);
-                    // Only exactly one affected row counts as success; zero rows, or more than
-                    // one, show the error message.
-                    if (sonuc.RowsAffected == 1)
+                    var sonuc = await servis.FonUpdate(new HesapModel { HesapPK = seciliAidat.HesapPK, AylikOdemeTutari = (decimal)aidatTutar });
+                    if (sonuc.Result)
                     {
                         // The local item is updated before the list is refetched, so the in-memory
                         // selection agrees with the stored value.
-                        seciliAidat.Tutar = aidatTutar;
+                        seciliAidat.AylikOdemeTutari = (decimal)aidatTutar;
                         AidatGuncelleGetir();
                         DisplayAlert("Uyarı", aidatTutar + " TL aidat tutarın olarak güncellendi.", "Tamam");
                     }
@@ -555,10 +591,10 @@ namespace DalsaVio.Views.Hesaplar
             {
                 // After the list is refreshed the selection may become null; the else branch then
                 // resets the lower limit to 0.
-                sonAidatTutari = (e.SelectedItem as Aidat).Tutar;
-                seciliAidat = (e.SelectedItem as Aidat);
-                txtGuncellenecekFon.Text = (e.SelectedItem as Aidat).DurumAdi;
-                txtaidattutari.Text = (e.SelectedItem as Aidat).Tutar.ToString();
+                sonAidatTutari = (double)(e.SelectedItem as HesapModel).AylikOdemeTutari;
+                seciliAidat = (e.SelectedItem as HesapModel);
+                txtGuncellenecekFon.Text = (e.SelectedItem as HesapModel).HesapTanimAdi;
+                txtaidattutari.Text = (e.SelectedItem as HesapModel).AylikOdemeTutari.ToString();
             }
             else
             {

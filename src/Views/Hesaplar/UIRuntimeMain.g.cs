@@ -54,6 +54,20 @@ namespace DalsaVio.Views.Hesaplar {
 			}
 		}
 
+		private sealed partial class BalanceRowTemplate {
+			internal object[] parentValues;
+			internal Hesaplarim root;
+		}
+
+		/// <summary>
+		/// The payroll row, kept as the BordroSablonu DataTemplate in Hesaplarim.xaml.
+		/// </summary>
+		private sealed class BordroSablonu {
+			internal object[] parentValues;
+			internal Hesaplarim root;
+			internal object LoadDataTemplate() => ((DataTemplate)root.Resources["BordroSablonu"]).CreateContent();
+		}
+
 		private sealed partial class AccountRowTemplate {
 			internal object[] parentValues;
 			internal Hesaplarim root;

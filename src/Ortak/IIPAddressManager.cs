@@ -1,0 +1,7 @@
+namespace DalsaVio.Ortak
+{
+    public interface IIPAddressManager
+    {
+        string GetIPAddress();
+    }
+}

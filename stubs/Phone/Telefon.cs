@@ -229,7 +229,7 @@ public static class Telefon
         var ust = zincir[^1];
         if (ust is ContentPage cp) Gez(sb, cp.Content, adlar, 1);
         foreach (var u in Uyarilar)
-            sb.AppendLine($"!! UYARI: {u.Title} {u.Message} [{u.Accept}]" + (u.Cancel == null ? "" : $" [{u.Cancel}]"));
+            sb.AppendLine($"!! UYARI: {u.Title} {u.Message} " + string.Join(" ", new[] { u.Accept, u.Cancel }.Where(b => b != null).Select(b => $"[{b}]")));
         return sb.ToString();
     }
 

@@ -129,8 +129,7 @@ namespace DalsaVio.Views.Ayarlar
 
             // The label text goes into the mailto URI as it stands. Each of the six department
             // labels registered in the constructor uses this same handler.
-            string url = String.Format("mailto:{0}", item.Text);
-            Device.OpenUri(new Uri(url));
+            Metodlar.MailGonder(item.Text);
         }
     }
 }

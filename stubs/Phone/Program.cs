@@ -7,8 +7,9 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Phone;
 
+// The app keeps its files (the SQLite file) in the phone's personal folder: HOME/Documents here.
 var veri = Path.Combine(AppContext.BaseDirectory, "telefon-veri");
-Directory.CreateDirectory(veri);
+Directory.CreateDirectory(Path.Combine(veri, "Documents"));
 Environment.SetEnvironmentVariable("HOME", veri);
 if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DALSAVIO_URL")))
 {

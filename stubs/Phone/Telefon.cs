@@ -20,6 +20,7 @@ public static class Telefon
     static readonly BlockingCollection<Action> kuyruk = new();
     static readonly Thread ui = new(Dongu) { IsBackground = true, Name = "UI" };
     static int bekleyenHttp, calisan;
+    static bool sessiz;
     static DateTime sonIs = DateTime.Now;
     static List<Oge> ogeler = new();
 
@@ -143,8 +144,8 @@ public static class Telefon
                 }
             case "geri":
                 if (PopupNavigation.PopupStack.Count > 0) PopupNavigation.RemovePageAsync(PopupNavigation.PopupStack[^1]);
-                else if (App.MainPage.Navigation.ModalStack.Count > 0) App.MainPage.Navigation.PopModalAsync();
                 else if (Zincir().OfType<NavigationPage>().LastOrDefault(n => n.Navigation.NavigationStack.Count > 1) is NavigationPage np) np.PopAsync();
+                else if (App.MainPage.Navigation.ModalStack.Count > 0) App.MainPage.Navigation.PopModalAsync();
                 else return "Geri gidilecek sayfa yok.";
                 return null;
             default:
@@ -323,6 +324,7 @@ public static class Telefon
             if (e is Page p && !p.IsPlatformEnabled) p.IsPlatformEnabled = true;
             if (e is Page) foreach (var c in ((IElementController)e).LogicalChildren.OfType<Page>()) sayfalar.Push(c);
         }
+        sessiz = true;
     }
 
     public static void Calistir(Action is_)
@@ -353,7 +355,8 @@ public static class Telefon
             }
             finally
             {
-                sonIs = DateTime.Now;
+                if (!sessiz) sonIs = DateTime.Now;
+                sessiz = false;
                 Interlocked.Decrement(ref calisan);
             }
         }

@@ -19,7 +19,7 @@ public static class Telefon
 {
     static readonly BlockingCollection<Action> kuyruk = new();
     static readonly Thread ui = new(Dongu) { IsBackground = true, Name = "UI" };
-    static int bekleyenHttp, calisan;
+    static int bekleyenHttp, calisan, acikIs;
     static bool sessiz;
     static DateTime sonIs = DateTime.Now;
     static List<Oge> ogeler = new();
@@ -301,8 +301,9 @@ public static class Telefon
     }
 
     /// <summary>
-    /// Waits until the UI thread has nothing queued, no HTTP request is open, and 100 ms passed
-    /// quietly. Pages get IsPlatformEnabled on the way, so their alerts reach the phone.
+    /// Waits until the UI thread has nothing queued, no HTTP request is open, and a moment passed
+    /// quietly (longer while async handlers of the app are still open). Pages
+    /// get IsPlatformEnabled on the way, so their alerts reach the phone.
     /// </summary>
     public static void Bekle()
     {
@@ -310,7 +311,8 @@ public static class Telefon
         while (DateTime.Now < son)
         {
             Calistir(Etkinlestir);
-            if (kuyruk.Count == 0 && calisan == 0 && bekleyenHttp == 0 && DateTime.Now - sonIs > TimeSpan.FromMilliseconds(100)) return;
+            var sessizlik = acikIs == 0 ? 50 : 250;
+            if (kuyruk.Count == 0 && calisan == 0 && bekleyenHttp == 0 && (DateTime.Now - sonIs).TotalMilliseconds > sessizlik) return;
             Thread.Sleep(20);
         }
     }
@@ -375,6 +377,8 @@ public static class Telefon
         public override void Post(SendOrPostCallback d, object state) => Gonder(() => d(state));
         public override void Send(SendOrPostCallback d, object state) => Calistir(() => d(state));
         public override SynchronizationContext CreateCopy() => this;
+        public override void OperationStarted() => Interlocked.Increment(ref acikIs);
+        public override void OperationCompleted() => Interlocked.Decrement(ref acikIs);
     }
 
     /// <summary>Counts the HTTP requests that are on their way, so Bekle waits for them.</summary>

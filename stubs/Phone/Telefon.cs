@@ -302,7 +302,8 @@ public static class Telefon
 
     /// <summary>
     /// Waits until the UI thread has nothing queued, no HTTP request is open, and a moment passed
-    /// quietly (longer while async handlers of the app are still open). Pages
+    /// quietly: a short one once the app's async handlers have finished or wait for an alert's
+    /// answer, a long one while they run. Pages
     /// get IsPlatformEnabled on the way, so their alerts reach the phone.
     /// </summary>
     public static void Bekle()
@@ -311,7 +312,7 @@ public static class Telefon
         while (DateTime.Now < son)
         {
             Calistir(Etkinlestir);
-            var sessizlik = acikIs == 0 ? 50 : 250;
+            var sessizlik = acikIs == 0 || Uyarilar.Count > 0 ? 50 : 2000;
             if (kuyruk.Count == 0 && calisan == 0 && bekleyenHttp == 0 && (DateTime.Now - sonIs).TotalMilliseconds > sessizlik) return;
             Thread.Sleep(20);
         }

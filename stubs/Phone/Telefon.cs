@@ -54,8 +54,10 @@ public static class Telefon
         if (!ui.IsAlive) Hazirla();
         Calistir(() =>
         {
+            // Handlers of the previous app that still wait (on an unanswered alert) are forgotten.
             Uyarilar.Clear();
             Hatalar.Clear();
+            acikIs = 0;
             PopupNavigation.PopAllAsync();
             App = new DalsaVio.App();
             Application.Current = App;
@@ -312,7 +314,7 @@ public static class Telefon
         while (DateTime.Now < son)
         {
             Calistir(Etkinlestir);
-            var sessizlik = acikIs == 0 || Uyarilar.Count > 0 ? 50 : 2000;
+            var sessizlik = acikIs <= 0 || Uyarilar.Count > 0 ? 50 : 2000;
             if (kuyruk.Count == 0 && calisan == 0 && bekleyenHttp == 0 && (DateTime.Now - sonIs).TotalMilliseconds > sessizlik) return;
             Thread.Sleep(20);
         }

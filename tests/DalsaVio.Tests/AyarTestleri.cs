@@ -9,12 +9,12 @@ public class AyarTestleri : TelefonTesti
     [Fact]
     public void Sifre_degisir_denetimleri_uyarir_ve_yeni_sifre_gecer()
     {
-        Giris("100400", "5678");
+        Giris("100500", "2468");
         Menu("Ayarlar");
         Assert.Contains("Şuan Sisteme Kayıtlı Olan Şifrenizi Girmelisiniz.", K("dokun btnGonder"));
         K("");
         Assert.Contains("(SifreTanimla)", K("dokun btnSifreGuncelle"));
-        K("yaz txtEskiSifre 5678");
+        K("yaz txtEskiSifre 2468");
         K("yaz txtYeniSifre 1111");
         K("yaz txtYeniSifreTekrar 2222");
         Assert.Contains("Yeni Şifreniz, Doğrulama Alanı ile Uyuşmuyor.", K("dokun btnGonder"));
@@ -23,12 +23,12 @@ public class AyarTestleri : TelefonTesti
         K("yaz txtYeniSifreTekrar 1111");
         Assert.Contains("Mevcut şifreniz hatalı.", K("dokun btnGonder"));
         K("");
-        K("yaz txtEskiSifre 5678");
+        K("yaz txtEskiSifre 2468");
         Assert.Contains("Şifreniz değiştirilmiştir.", K("dokun btnGonder"));
         Assert.Contains("(Login)", K(""));
-        Assert.Contains("Üye numarası veya şifre hatalı.", Giris("100400", "5678"));
+        Assert.Contains("Üye numarası veya şifre hatalı.", Giris("100500", "2468"));
         K("");
-        Assert.Contains("(AnaSayfaDetail)", Giris("100400", "1111"));
+        Assert.Contains("(AnaSayfaDetail)", Giris("100500", "1111"));
     }
 
     [Fact]

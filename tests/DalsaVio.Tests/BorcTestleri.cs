@@ -35,7 +35,7 @@ public class BorcTestleri : TelefonTesti
     [Fact]
     public void Borc_basvurusu_plan_hesaplar_ve_sms_koduyla_kaydedilir()
     {
-        Giris("100400", "5678");
+        Giris("123456", "TOKEN_PASSWORD");
         Menu("Borçlarım");
         K("sekme Borç ve Mahsup");
         K("dokun imgButton");

@@ -48,18 +48,18 @@ public class GirisTestleri : TelefonTesti
     {
         Yeni();
         K("dokun btnSifremiUnuttum");
-        K("yaz txtTcKimlik 2000000004");
-        K("yaz txtGsmNo 5339876543");
+        K("yaz txtTcKimlik 3000000004");
+        K("yaz txtGsmNo 5441234567");
         Assert.Contains("Sistemde Kayıtlı Olan T.C. Kimlik Numaranızı Girmelisiniz.", K("dokun btnGonder"));
         K("");
-        K("yaz txtTcKimlik 20000000046");
+        K("yaz txtTcKimlik 30000000046");
         K("yaz txtGsmNo 5330000000");
         Assert.Contains("uyuşmuyor", K("dokun btnGonder"));
         K("");
-        K("yaz txtGsmNo 5339876543");
+        K("yaz txtGsmNo 5441234567");
         Assert.Contains("Yeni şifreniz kayıtlı GSM numaranıza gönderilmiştir.", K("dokun btnGonder"));
         Assert.Contains("(Login)", K(""));
-        Assert.Contains("(AnaSayfaDetail)", Giris("100300", UyeServisi.SonSms[^6..]));
+        Assert.Contains("(AnaSayfaDetail)", Giris("100400", UyeServisi.SonSms[^6..]));
     }
 
     [Fact]

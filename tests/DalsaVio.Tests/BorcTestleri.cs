@@ -15,7 +15,8 @@ public class BorcTestleri : TelefonTesti
         Assert.Contains("<lstBorclarim>: 3 satır", ekran);
         Assert.Contains("#3 <lstBorclarim>: S1291001", ekran);
         Assert.Contains("<lstBorclarim>: 2 satır", K("dokun btnAktifBorclar"));
-        Assert.Contains("<lstOdemePlani>: 2027 | 1 | ₺555,00", K("sekme Ödeme Planı"));
+        var ay = DateTime.Today.AddMonths(1);
+        Assert.Contains($"#1 <lstOdemePlani>: {ay.Year} | {ay.Month} | ₺555,00", K("sekme Ödeme Planı"));
     }
 
     [Fact]
@@ -23,7 +24,7 @@ public class BorcTestleri : TelefonTesti
     {
         Giris();
         Menu("Borçlarım");
-        Assert.Contains("<lstBorcTaleplerim>: 03.", K("sekme Borç ve Mahsup"));
+        Assert.Contains($"<lstBorcTaleplerim>: {DateTime.Today.AddDays(-10):dd.MM.yyyy} | ₺2.000,00 | 6", K("sekme Borç ve Mahsup"));
         Assert.Contains("Silmek için En Az Bir Kayıt Seçmelisiniz.", K("dokun btnBorcTalepSil"));
         K("");
         K("dokun lstBorcTaleplerim 1");

@@ -89,7 +89,7 @@ public class HesapTestleri : TelefonTesti
         var ekran = K("sekme Kesintiler");
         Assert.Contains("<lstBordro>: BRK | Birikim Fonu Aidatı | Borç | ₺200,00 | Tahsilat | ₺0,00 | Kalan | ₺200,00", ekran);
         Assert.Contains("<lblToplamTahsilat>: 0", ekran);
-        ekran = K("dokun btnEksiltAy");
+        ekran = K("dokun btnEksiltYil");
         Assert.Contains("Birikim Fonu Aidatı | Borç | ₺200,00 | Tahsilat | ₺200,00 | Kalan | ₺0,00", ekran);
         Assert.Contains("<lblToplamKalan>: 0", ekran);
     }

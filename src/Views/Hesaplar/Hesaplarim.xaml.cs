@@ -53,7 +53,7 @@ namespace DalsaVio.Views.Hesaplar
             SekmeleriOlustur();
             VarliklariYukle();
             FonlariYukle();
-            // Selecting "Para Çek" happens after InitializeComponent has added all four tabs and
+            // Selecting "Para Çek" happens after SekmeleriOlustur has added all four tabs and
             // after the fund list is loaded, so the page opens on withdrawal.
             this.CurrentPage = this.Children[1];
             // Year and month must be set before BordroGetir, because HomePage sends these fields;

@@ -120,10 +120,8 @@ public static class UyeServisi
         });
         GetUye(app, "Limit/Limit", (q, u) =>
         {
-            var limit = Math.Round(Fonlar(u).Sum(h => h.Bakiye) * 0.9m, 2);
-            var nakit = Borclari(u).Where(b => b.Kod == "PNB").Sum(b => b.Bakiye);
             var harcama = Borclari(u).Where(b => b.Kod == "PHB").Sum(b => b.Bakiye);
-            return Tamam(new { NakitKullanilan = nakit, NakitKalan = Math.Max(0, limit - nakit), HarcamaKullanilan = harcama, HarcamaKalan = Math.Max(0, 5000 - harcama) });
+            return Tamam(new { NakitKullanilan = NakitBorcu(u), NakitKalan = NakitKalan(u), HarcamaKullanilan = harcama, HarcamaKalan = Math.Max(0, 5000 - harcama) });
         });
         GetUye(app, "Hesap/CreatePeriod", (q, u) => Tamam(Enumerable.Range(0, 12).Select(i => new { Value = AyBasi(DateTime.Today).AddMonths(-i).ToString("yyyyMM") })), uyeSart: false);
         GetUye(app, "Hesap/GetBordro", (q, u) =>
@@ -140,7 +138,7 @@ public static class UyeServisi
         });
         GetUye(app, "Hesap/WithdrawInstallment", (q, u) =>
         {
-            var limit = Math.Max(0, Math.Round(Fonlar(u).Sum(h => h.Bakiye) * 0.9m, 2) - Borclari(u).Where(b => b.Kod == "PNB").Sum(b => b.Bakiye));
+            var limit = NakitKalan(u);
             if (limit <= 0) return Hata("Kullanılabilir nakit limitiniz bulunmamaktadır.");
             return Tamam(new { PnbList = Plan(limit, u.Taksit) });
         });
@@ -327,6 +325,11 @@ public static class UyeServisi
     static IEnumerable<Hesap> Fonlar(Uye u) => hesaplar.Where(h => h.KimlikPK == u.KimlikPK && h.Durum == 172);
 
     static IEnumerable<Borc> Borclari(Uye u) => borclar.Where(b => b.KimlikPK == u.KimlikPK);
+
+    static decimal NakitBorcu(Uye u) => Borclari(u).Where(b => b.Kod == "PNB").Sum(b => b.Bakiye);
+
+    /// <summary>The cash limit (90% of the active funds) less the cash debt still owed.</summary>
+    static decimal NakitKalan(Uye u) => Math.Max(0, Math.Round(Fonlar(u).Sum(h => h.Bakiye) * 0.9m, 2) - NakitBorcu(u));
 
     static Uye UyeBul(string noTc) => uyeler.FirstOrDefault(u => !string.IsNullOrEmpty(noTc) && (u.UyeNo == noTc || u.Tc == noTc));
 

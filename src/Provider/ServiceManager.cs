@@ -348,19 +348,6 @@ namespace DalsaVio.Provider
             return jsonResult;
         }
 
-        public async Task<MobileResult> GetBordroPeriod()
-        {
-            HttpClient client = await GetClient();
-            if (!IsConnected)
-            {
-                return ConnectionError();
-            }
-            var response = await client.GetAsync(Url + "Hesap/CreatePeriod");
-            var result = await response.Content.ReadAsStringAsync();
-            var jsonResult = JsonConvert.DeserializeObject<MobileResult>(result);
-            return jsonResult;
-        }
-
         public async Task<MobileResult> GetBordroPeriod(int KimlikPK)
         {
             HttpClient client = await GetClient();

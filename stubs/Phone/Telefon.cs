@@ -306,7 +306,7 @@ public static class Telefon
     /// Waits until the UI thread has nothing queued, no HTTP request is open, and a moment passed
     /// quietly: a short one once the app's async handlers have finished or wait for an alert's
     /// answer, a long one while they run. Pages
-    /// get IsPlatformEnabled on the way, so their alerts reach the phone.
+    /// get IsPlatformEnabled on the way, so their alerts reach the phone, and Appearing the first time, as on the phone.
     /// </summary>
     public static void Bekle()
     {
@@ -326,7 +326,7 @@ public static class Telefon
         while (sayfalar.Count > 0)
         {
             var e = sayfalar.Pop();
-            if (e is Page p && !p.IsPlatformEnabled) p.IsPlatformEnabled = true;
+            if (e is Page p && !p.IsPlatformEnabled) { p.IsPlatformEnabled = true; p.SendAppearing(); }
             if (e is Page) foreach (var c in ((IElementController)e).LogicalChildren.OfType<Page>()) sayfalar.Push(c);
         }
         sessiz = true;

@@ -25,6 +25,8 @@ public class BorcTestleri : TelefonTesti
         Giris();
         Menu("Borçlarım");
         Assert.Contains($"<lstBorcTaleplerim>: {DateTime.Today.AddDays(-10):dd.MM.yyyy} | ₺2.000,00 | 6", K("sekme Borç ve Mahsup"));
+        Assert.DoesNotContain("<lstBorcTaleplerim>", K("dokun File: down.png"));
+        Assert.Contains("<lstBorcTaleplerim>: 1 satır", K("dokun File: down.png"));
         Assert.Contains("Silmek için En Az Bir Kayıt Seçmelisiniz.", K("dokun btnBorcTalepSil"));
         K("");
         K("dokun lstBorcTaleplerim 1");

@@ -129,7 +129,7 @@ public static class UyeServisi
             if (!DateTime.TryParseExact(q["Period"], "yyyyMM", null, System.Globalization.DateTimeStyles.None, out var donem)) return Hata("Geçersiz bordro dönemi.");
             var odendi = donem < AyBasi(DateTime.Today);
             var satirlar = Fonlar(u).Where(h => h.Baslangic <= donem).Select(h => Bordro(h.Kod, h.Adi + " Aidatı", h.Aylik, 0, odendi)).ToList();
-            foreach (var b in borclar.Where(b => b.KimlikPK == u.KimlikPK))
+            foreach (var b in Borclari(u))
             {
                 var sira = (donem.Year - b.Baslangic.Year) * 12 + donem.Month - b.Baslangic.Month;
                 if (sira >= 1 && sira <= b.Taksit) satirlar.Add(Bordro(b.SenetNo, b.Adi, Math.Round(b.AnaPara / b.Taksit, 2), Math.Round(b.Faiz / b.Taksit, 2), odendi));
@@ -300,7 +300,7 @@ public static class UyeServisi
         return satirlar;
     }
 
-    static decimal PlanTutari(Uye u, DateTime ay) => borclar.Where(b => b.KimlikPK == u.KimlikPK)
+    static decimal PlanTutari(Uye u, DateTime ay) => Borclari(u)
         .Where(b => ay > b.Baslangic.AddMonths(b.Odenen) && ay <= b.Baslangic.AddMonths(b.Taksit)).Sum(b => b.Aylik);
 
     static object Bordro(string senet, string ad, decimal anapara, decimal faiz, bool odendi) => new

@@ -253,9 +253,9 @@ public static class Telefon
         {
             case ListView lv:
                 var liste = Ad(adlar, lv);
-                Ekle(sb, new Oge(lv, liste, $"{lv.ItemsSource?.Cast<object>().Count() ?? 0} satır"), d, "liste");
-                if (lv.Header is View baslik) Gez(sb, baslik, adlar, d + 1);
                 var satirlar = lv.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+                Ekle(sb, new Oge(lv, liste, $"{satirlar.Count} satır"), d, "liste");
+                if (lv.Header is View baslik) Gez(sb, baslik, adlar, d + 1);
                 for (int i = 0; i < satirlar.Count; i++)
                 {
                     var sablon = lv.ItemTemplate is DataTemplateSelector secici ? secici.SelectTemplate(satirlar[i], lv) : lv.ItemTemplate;
@@ -305,8 +305,8 @@ public static class Telefon
     /// <summary>
     /// Waits until the UI thread has nothing queued, no HTTP request is open, and a moment passed
     /// quietly: a short one once the app's async handlers have finished or wait for an alert's
-    /// answer, a long one while they run. Pages
-    /// get IsPlatformEnabled on the way, so their alerts reach the phone, and Appearing the first time, as on the phone.
+    /// answer, a long one while they run. Pages get IsPlatformEnabled on the way, so their alerts
+    /// reach the phone, and Appearing the first time, as on the phone.
     /// </summary>
     public static void Bekle()
     {

@@ -14,7 +14,7 @@ public static class UyeServisi
     static readonly JsonSerializerOptions json = new() { PropertyNamingPolicy = null };
     static readonly object kilit = new();
     static readonly Dictionary<string, int> tokenlar = new();
-    static readonly Dictionary<string, string> kodlar = new();
+    static readonly Dictionary<string, (string Kod, int Hata)> kodlar = new();
     static readonly Dictionary<string, JsonNode> bekleyenler = new();
     static readonly List<(int KimlikPK, string Tur, string Birim, string Mesaj)> talepler = new();
     static readonly string[] birimler = { "Üye İlişkileri", "Krediler", "Finans", "Bordro" };
@@ -260,7 +260,8 @@ public static class UyeServisi
 
     /// <summary>
     /// The three steps of an application with an SMS code: 1 checks and fills it, 2 sends the
-    /// code (its value goes back in kodAlani), 3 checks the code and carries it out.
+    /// code by SMS only, 3 checks the code in kodAlani and carries it out. Three wrong codes
+    /// void the code.
     /// </summary>
     static object Adim(string tur, JsonNode m, int kimlikPK, string kodAlani, Func<Uye, int, string> isle, string bitti)
     {
@@ -268,15 +269,19 @@ public static class UyeServisi
         if (u == null) return Hata("Üye bulunamadı.");
         var adim = I(m, "WinzartId");
         var anahtar = tur + kimlikPK;
-        if (adim == 3 && (!kodlar.TryGetValue(anahtar, out var kod) || kod != (string)m[kodAlani]))
+        if (adim == 3 && (!kodlar.TryGetValue(anahtar, out var kod) || kod.Kod != (string)m[kodAlani]))
+        {
+            if (kod.Kod != null && kod.Hata < 2) kodlar[anahtar] = (kod.Kod, kod.Hata + 1);
+            else kodlar.Remove(anahtar);
             return Hata("Onay kodu hatalı.");
+        }
         if (adim < 1 || adim > 3) return Hata("Geçersiz işlem adımı.");
         var hata = isle(u, adim);
         if (hata != null) return Hata(hata);
         if (adim == 2)
         {
-            m[kodAlani] = kodlar[anahtar] = Kod(6);
-            Sms(u, $"Onay kodunuz: {kodlar[anahtar]}");
+            kodlar[anahtar] = (Kod(6), 0);
+            Sms(u, $"Onay kodunuz: {kodlar[anahtar].Kod}");
         }
         else if (adim == 3)
             kodlar.Remove(anahtar);

@@ -53,6 +53,9 @@ public class HesapTestleri : TelefonTesti
         K("");
         Assert.Contains("3 Hatalı Giriş Yaptınız.", K("dokun btnOnay"));
         Assert.Contains("<lblMesaj>: Başvuru İptal Edildi..", K(""));
+        K("geri");
+        K("yaz txtSmsSifre " + dogru);
+        Assert.Contains("4 Hatalı Giriş Yaptınız.", K("dokun btnOnay"));
     }
 
     [Fact]

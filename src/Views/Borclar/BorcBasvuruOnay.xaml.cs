@@ -82,45 +82,36 @@ namespace DalsaVio.Views.Borclar
             }
             else
             {
-                if (txtSmsSifre.Text == _basvuru.GuvenlikKodu)
+                // The typed code goes to the service, which checks it (and its three tries); the
+                // app holds no copy of the code to compare with.
+                _basvuru.GuvenlikKodu = txtSmsSifre.Text;
+                _basvuru.WinzartId = 3;
+
+                LoadingPopupPage loadingPage = new LoadingPopupPage();
+                await Navigation.PushPopupAsync(loadingPage);
+
+
+                var Sonuc = await servis.DeptAppyProcess(_basvuru);
+
+                await Navigation.RemovePopupPageAsync(loadingPage);
+
+                if (Sonuc.Result == false)
                 {
-                    _basvuru.WinzartId = 3;
+                    sifre_deneme += 1;
 
-                    LoadingPopupPage loadingPage = new LoadingPopupPage();
-                    await Navigation.PushPopupAsync(loadingPage);
+                    await DisplayAlert("Dikkat:", string.Format("{0} {1} Hatalı Giriş Yaptınız.", Sonuc.Message, sifre_deneme.ToString()), "Tamam");
 
-
-                    var Sonuc = await servis.DeptAppyProcess(_basvuru);
-
-                    await Navigation.RemovePopupPageAsync(loadingPage);
-
-                    if (Sonuc.Result == false)
+                    if (sifre_deneme >= 3)
                     {
-                        await DisplayAlert("Hata", Sonuc.Message.ToString(), "Tamam");
-
-                    }
-
-                    else
-                    {
-                        // Başvurunuz oluşturuldu basarılı sayfası göster
-
-                        await Navigation.PushModalAsync(new IslemSonuc(Sonuc.Message.ToString()));
-
+                        await Navigation.PushModalAsync(new IslemSonuc("Başvuru İptal Edildi.."));
                     }
                 }
 
                 else
                 {
-                    sifre_deneme += 1;
+                    // Başvurunuz oluşturuldu basarılı sayfası göster
 
-                    await DisplayAlert("Dikkat:", string.Format("{0} Hatalı Giriş Yaptınız.", sifre_deneme.ToString()), "Tamam");
-
-                    if (sifre_deneme == 3)
-                    {
-                        await Navigation.PushModalAsync(new IslemSonuc("Başvuru İptal Edildi.."));
-                    }
-
-
+                    await Navigation.PushModalAsync(new IslemSonuc(Sonuc.Message.ToString()));
 
                 }
 

@@ -30,32 +30,28 @@ namespace DalsaVio.Views.Hesaplar
                 return;
             }
 
-            if (txtSmsSifre.Text == _basvuru.SecurtCode)
-            {
-                _basvuru.WinzartId = 3;
-                LoadingPopupPage loadingPage = new LoadingPopupPage();
-                await Navigation.PushPopupAsync(loadingPage);
+            // The typed code goes to the service, which checks it (and its three tries); the app
+            // holds no copy of the code to compare with.
+            _basvuru.SecurtCode = txtSmsSifre.Text;
+            _basvuru.WinzartId = 3;
+            LoadingPopupPage loadingPage = new LoadingPopupPage();
+            await Navigation.PushPopupAsync(loadingPage);
 
-                MobileResult Sonuc = await servis.FonWithdraw(_basvuru);
+            MobileResult Sonuc = await servis.FonWithdraw(_basvuru);
 
-                await Navigation.RemovePopupPageAsync(loadingPage);
+            await Navigation.RemovePopupPageAsync(loadingPage);
 
-                if (!Sonuc.Result)
-                {
-                    await DisplayAlert("Hata", Sonuc.Message.ToString(), "Tamam");
-                    return;
-                }
-                await Navigation.PushModalAsync(new IslemSonuc(Sonuc.Message.ToString()));
-            }
-            else
+            if (!Sonuc.Result)
             {
                 sifre_deneme++;
-                await DisplayAlert("Dikkat:", $"{sifre_deneme.ToString()} Hatalı Giriş Yaptınız.", "Tamam");
-                if (sifre_deneme == 3)
+                await DisplayAlert("Dikkat:", $"{Sonuc.Message} {sifre_deneme.ToString()} Hatalı Giriş Yaptınız.", "Tamam");
+                if (sifre_deneme >= 3)
                 {
                     await Navigation.PushModalAsync(new IslemSonuc("Başvuru İptal Edildi.."));
                 }
+                return;
             }
+            await Navigation.PushModalAsync(new IslemSonuc(Sonuc.Message.ToString()));
         }
     }
 }

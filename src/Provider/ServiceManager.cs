@@ -82,9 +82,9 @@ namespace DalsaVio.Provider
             // The password field carries only a Base64 random string. The real credentials travel
             // in the username field.
             var password = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Hashing.RandomString()));
-            // The form body is built by hand without URL encoding. Base64 can contain "+", "/" and
-            // "=", which form parsers may read differently from the raw text.
-            var data = "grant_type=password&username=" + username + "&password=" + password;
+            // The form body is built by hand, so each Base64 value is percent-encoded: a raw "+"
+            // would reach the server's form parser as a space.
+            var data = "grant_type=password&username=" + EncodeQueryValue(username) + "&password=" + EncodeQueryValue(password);
             var response = await client.PostAsync(Url + "token",new StringContent(data, Encoding.UTF8, "application/x-www-form-urlencoded"));
             var result = await response.Content.ReadAsStringAsync();
             var jsonResult = JsonConvert.DeserializeObject<Token>(result);

@@ -49,10 +49,9 @@ public static class UyeServisi
         });
         app.MapPost("/Service/token", async ctx =>
         {
-            var govde = await new StreamReader(ctx.Request.Body).ReadToEndAsync();
-            var alanlar = govde.Split('&').Select(p => p.Split('=', 2)).Where(p => p.Length == 2).ToDictionary(p => p[0], p => p[1]);
+            var alanlar = await ctx.Request.ReadFormAsync();
             string kimlik = "";
-            try { kimlik = Encoding.UTF8.GetString(Convert.FromBase64String(alanlar.GetValueOrDefault("username", "").Replace(' ', '+'))); } catch (FormatException) { }
+            try { kimlik = Encoding.UTF8.GetString(Convert.FromBase64String(alanlar["username"].ToString())); } catch (FormatException) { }
             var parca = kimlik.Split('~', 2);
             object cevap;
             lock (kilit)

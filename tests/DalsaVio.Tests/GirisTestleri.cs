@@ -25,6 +25,8 @@ public class GirisTestleri : TelefonTesti
         Assert.DoesNotContain("txtKullanici", ekran);
         K("yaz txtPassword 1234");
         Assert.Contains("(AnaSayfaDetail)", K("dokun btnGiris"));
+        // The Base64 of "12345678901~TOKEN_PASSWORD" holds a "+".
+        Assert.Contains("(AnaSayfaDetail)", Giris("12345678901", "TOKEN_PASSWORD"));
     }
 
     [Fact]

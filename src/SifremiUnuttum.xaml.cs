@@ -53,12 +53,13 @@ namespace DalsaVio
         {
             var entryLenght = (Entry)sender;
             // Assigning Text raises TextChanged again. The nested call sees the shortened text and
-            // does nothing more.
+            // does nothing more, and this call stops here so that it does not put it back.
             if (entryLenght.Text.Length > 12)
             {
                 var text = entryLenght.Text;
                 text = text.Remove(text.Length - 1);
                 entryLenght.Text = text;
+                return;
             }
             // Red marks an incomplete number. Exactly 12 characters, dashes included, turns it
             // black.

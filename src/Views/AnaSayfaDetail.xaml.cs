@@ -34,7 +34,7 @@ namespace DalsaVio.Views
             if (Kullanici != null)
             {
                 // These async void calls are not awaited; they finish in any order after the
-                // constructor returns, and their exceptions are not caught here.
+                // constructor returns. Each leaves its part empty when the service gives no data.
                 GetFons(Kullanici.KimlikPK);
                 GetDebtsSummary(Kullanici.KimlikPK);
                 GetLimits(Kullanici.KimlikPK);
@@ -47,17 +47,18 @@ namespace DalsaVio.Views
         private async void GetFons(int kimlikpk)
         {
             var fonSonuc = await servis.GetFons(kimlikpk);
+            if (!fonSonuc.Result || fonSonuc.Data == null) return;
             var hesaplar = JsonConvert.DeserializeObject<List<HesapModel>>(fonSonuc.Data.ToString());
-            // Only accounts whose HesapDurumu equals 172 are listed, but the total on the next
-            // line sums every returned account, so the header total can exceed the sum of the
-            // visible rows.
+            // Only accounts whose HesapDurumu equals 172 are listed, and the header total sums
+            // those same rows.
             HesapModel.Hesaplar = hesaplar.Where(w => w.HesapDurumu == 172).ToList();
-            lblToplamVarlik.Text = String.Format("Toplam: {0:C2}", hesaplar.Sum(s => s.ToplamAnaPara));
+            lblToplamVarlik.Text = String.Format("Toplam: {0:C2}", HesapModel.Hesaplar.Sum(s => s.ToplamAnaPara));
         }
 
         private async void GetDebtsSummary(int kimlikpk)
         {
             var BorcSonuc = await servis.GetDebtsSummary(kimlikpk);
+            if (!BorcSonuc.Result || BorcSonuc.Data == null) return;
             var borclarim = JsonConvert.DeserializeObject<List<HesapModel>>(BorcSonuc.Data.ToString());
             BorcModel.Borclar = borclarim;
             lblToplamBorc.Text = String.Format("Toplam: {0:C2}", borclarim.Sum(s => s.ToplamAnaPara));
@@ -66,6 +67,7 @@ namespace DalsaVio.Views
         private async void GetLimits(int kimlikpk)
         {
             var Sonuc = await servis.Limits(kimlikpk);
+            if (!Sonuc.Result || Sonuc.Data == null) return;
             var limitlerim = JsonConvert.DeserializeObject<LimitModel>(Sonuc.Data.ToString());
             // Replaces the placeholder context set in XAML so the limit labels bind to the
             // returned amounts.

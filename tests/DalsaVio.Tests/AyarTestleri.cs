@@ -60,6 +60,9 @@ public class AyarTestleri : TelefonTesti
         K("yaz txtTaksit 0");
         Assert.Contains("Lütfen Geçerli Bir Taksit Sayısı Giriniz.", K("dokun btnTaksitGuncelle"));
         K("");
+        K("yaz txtTaksit on iki");
+        Assert.Contains("Lütfen Geçerli Bir Taksit Sayısı Giriniz.", K("dokun btnTaksitGuncelle"));
+        K("");
         K("yaz txtTaksit 40");
         Assert.Contains("Taksit sayısı 1 ile 36 arasında olmalıdır.", K("dokun btnTaksitGuncelle"));
         K("");

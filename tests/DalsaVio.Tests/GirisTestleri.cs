@@ -58,6 +58,7 @@ public class GirisTestleri : TelefonTesti
         K("yaz txtGsmNo 5330000000");
         Assert.Contains("uyuşmuyor", K("dokun btnGonder"));
         K("");
+        Assert.Contains("<txtGsmNo>: 544-123-4567\n", K("yaz txtGsmNo 544-123-45678"));
         K("yaz txtGsmNo 5441234567");
         Assert.Contains("Yeni şifreniz kayıtlı GSM numaranıza gönderilmiştir.", K("dokun btnGonder"));
         Assert.Contains("(Login)", K(""));
@@ -73,6 +74,8 @@ public class GirisTestleri : TelefonTesti
         Assert.Contains("Aidat Ödemesi", ekran);
         K("geri");
         Assert.Contains("(Borclarim)", K("dokun lstBorclarim 1"));
+        Telefon.Calistir(() => Settings.SetSession("Token", "{\"access_token\":\"suresi-dolmus\"}"));
+        Assert.Contains("(AnaSayfaDetail)", Menu("Ana Sayfa"));
     }
 
     [Fact]

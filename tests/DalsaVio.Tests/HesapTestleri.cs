@@ -73,6 +73,9 @@ public class HesapTestleri : TelefonTesti
         Giris("100300", "4321");
         Menu("Hesaplarım");
         K("sekme Aidat");
+        K("yaz txtaidattutari 300");
+        Assert.Contains("Aidat tutarınız alt ve üst limite uygun değildir.", K("dokun btnAidatGuncelle"));
+        K("");
         K("dokun lstAidatGuncelle 2");
         K("yaz txtaidattutari 50");
         Assert.Contains("Aidat tutarınız alt ve üst limite uygun değildir.", K("dokun btnAidatGuncelle"));

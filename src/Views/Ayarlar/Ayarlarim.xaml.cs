@@ -49,14 +49,14 @@ namespace DalsaVio.Views.Ayarlar
         }
         private async void TaksitGuncelle()
         {
-            // Blank and the literal "0" are rejected here; other input such as "00" or non-digits
-            // reaches Convert.ToInt32, which throws on non-numeric text.
-            if (String.IsNullOrEmpty(txtTaksit.Text) || txtTaksit.Text == "0")
+            // Blank, the literal "0" and text that is not a whole number are rejected here; other
+            // counts, such as "00", go to the service, which checks the range.
+            if (String.IsNullOrEmpty(txtTaksit.Text) || txtTaksit.Text == "0" || !int.TryParse(txtTaksit.Text, out int taksit))
             {
                 await DisplayAlert("Hatalı Giriş", "Lütfen Geçerli Bir Taksit Sayısı Giriniz.", "Tamam");
                 return;
             }
-            var Sonuc = await manager.SetOnTanimliTaksit(loginResult.KimlikPK, Convert.ToInt32(txtTaksit.Text));
+            var Sonuc = await manager.SetOnTanimliTaksit(loginResult.KimlikPK, taksit);
             if (Sonuc.Result)
             {
                 await DisplayAlert("Dikkat", Sonuc.Message.ToString(), "Tamam");

@@ -44,6 +44,8 @@ namespace DalsaVio.Views.Ayarlar
             await Navigation.PushPopupAsync(loadingPage);
             var result = await servis.GetSrcData();
             await Navigation.RemovePopupPageAsync(loadingPage);
+            // With no data from the service the pickers stay empty.
+            if (!result.Result || result.Data == null) return;
 
             // Expects Data as two sections split by '|', the first listing departments and the
             // second message types, each separated by ';'. For example "A;B|X;Y" gives departments

@@ -555,9 +555,9 @@ namespace DalsaVio.Views.Hesaplar
             {
                 // The new dues must be at least the amount held for the selected row and at most
                 // 1000. Example: if the current dues are 150, any value from 150 to 1000 is
-                // accepted and 120 is refused. With no row selected, sonAidatTutari is 0 and
-                // seciliAidat is null, so the next line cannot run.
-                if (sonAidatTutari <= aidatTutar && aidatTutar <= 1000)
+                // accepted and 120 is refused. With no row selected, seciliAidat is null and any
+                // amount is refused.
+                if (seciliAidat != null && sonAidatTutari <= aidatTutar && aidatTutar <= 1000)
                 {
                     var sonuc = await servis.FonUpdate(new HesapModel { HesapPK = seciliAidat.HesapPK, AylikOdemeTutari = (decimal)aidatTutar });
                     if (sonuc.Result)

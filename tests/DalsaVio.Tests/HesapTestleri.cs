@@ -83,6 +83,9 @@ public class HesapTestleri : TelefonTesti
         K("yaz txtaidattutari 300");
         Assert.Contains("300 TL aidat tutarın olarak güncellendi.", K("dokun btnAidatGuncelle"));
         K("");
+        K("yaz txtaidattutari 150");
+        Assert.Contains("Aidat tutarınız alt ve üst limite uygun değildir.", K("dokun btnAidatGuncelle"));
+        K("");
         Menu("Hesaplarım");
         Assert.Contains("#2 <lstAidatGuncelle>: Emeklilik Fonu | 300 | >", K("sekme Aidat"));
     }

@@ -562,9 +562,10 @@ namespace DalsaVio.Views.Hesaplar
                     var sonuc = await servis.FonUpdate(new HesapModel { HesapPK = seciliAidat.HesapPK, AylikOdemeTutari = (decimal)aidatTutar });
                     if (sonuc.Result)
                     {
-                        // The local item is updated before the list is refetched, so the in-memory
-                        // selection agrees with the stored value.
+                        // The local item and its lower limit are updated before the list is
+                        // refetched, so the in-memory selection agrees with the stored value.
                         seciliAidat.AylikOdemeTutari = (decimal)aidatTutar;
+                        sonAidatTutari = aidatTutar;
                         AidatGuncelleGetir();
                         DisplayAlert("Uyarı", aidatTutar + " TL aidat tutarın olarak güncellendi.", "Tamam");
                     }
@@ -590,7 +591,7 @@ namespace DalsaVio.Views.Hesaplar
             if (e.SelectedItem != null)
             {
                 // After the list is refreshed the selection may become null; the else branch then
-                // resets the lower limit to 0.
+                // resets the lower limit to 0 and drops the selected row with it.
                 sonAidatTutari = (double)(e.SelectedItem as HesapModel).AylikOdemeTutari;
                 seciliAidat = (e.SelectedItem as HesapModel);
                 txtGuncellenecekFon.Text = (e.SelectedItem as HesapModel).HesapTanimAdi;
@@ -599,6 +600,7 @@ namespace DalsaVio.Views.Hesaplar
             else
             {
                 sonAidatTutari = 0;
+                seciliAidat = null;
                 (sender as ListView).SelectedItem = null;
             }
         }

@@ -21,6 +21,7 @@ namespace DalsaVio.Views.Borclar
         /// session must hold "LoginUser" before the page is created.
         /// </summary>
         Kimlik loginResult = JsonConvert.DeserializeObject<Kimlik>(Settings.GetSession("LoginUser"));
+        KimlikBorcBasvuruModel seciliMahsup;
         public Borclarim()
         {
             InitializeComponent();
@@ -214,7 +215,8 @@ namespace DalsaVio.Views.Borclar
                 await DisplayAlert("Hata", Sonuc.Message, "Tamam");
                 
                 // Reloads the request list after the delete so the removed item disappears; a
-                // failure there sends the user to Login.
+                // failure there sends the user to Login. A deleted row is no longer selected.
+                if (Sonuc.Result) btnBorcTalepSil.CommandParameter = null;
                 await GetBorcTaleplerim(loginResult.KimlikPK);
             }
         }
@@ -222,9 +224,9 @@ namespace DalsaVio.Views.Borclar
         private void lstMahsupTaleplerim_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             var secili = (KimlikBorcBasvuruModel)e.SelectedItem;
-            // Mahsup selections are stored on the same button as loan requests, so both delete
-            // handlers read a shared selection.
-            if (secili != null) btnBorcTalepSil.CommandParameter = secili;
+            // Mahsup selections are kept apart from loan requests, so each delete handler reads
+            // its own selection.
+            if (secili != null) seciliMahsup = secili;
         }
 
         private void btnMahsupTalepEkle_Clicked(object sender, EventArgs e)
@@ -234,7 +236,7 @@ namespace DalsaVio.Views.Borclar
 
         private async void btnMahsupTalepSil_Clicked(object sender, EventArgs e)
         {
-            var secSil = (KimlikBorcBasvuruModel)btnBorcTalepSil.CommandParameter;
+            var secSil = seciliMahsup;
             if (secSil == null)
             {
                 await DisplayAlert("Hata :", "Silmek için En Az Bir Kayıt Seçmelisiniz.", "Tamam");
@@ -244,9 +246,10 @@ namespace DalsaVio.Views.Borclar
             if (mesajSonuc)
             {
                 var Sonuc = await servis.DeleteDebtApply(secSil.KimlikBorcBasvuruPK);
-                // On failure this returns without any message.
-                if (Sonuc.Result == false) return;
+                // On failure the message is shown and the list is left as it is.
                 await DisplayAlert("Hata", Sonuc.Message, "Tamam");
+                if (Sonuc.Result == false) return;
+                seciliMahsup = null;
                 await GetBorcTaleplerim(loginResult.KimlikPK);
             }
         }

@@ -91,8 +91,10 @@ namespace DalsaVio.Views
 
         void lstBorclarim_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            // Any tap, including the re-fire with a null item, opens the debts page; the selection
-            // is never cleared here.
+            // Any tap opens the debts page. As above, the selection is cleared so that the same
+            // row fires again, and the re-fire with a null item is ignored.
+            if (e.SelectedItem == null) return;
+            ((ListView)sender).SelectedItem = null;
             Navigation.PushAsync(new Borclar.Borclarim());
         }
 
@@ -186,6 +188,10 @@ namespace DalsaVio.Views
         void ViewCell_Appearing(object sender, EventArgs e)
         {
             var viewCell = (ViewCell)sender;
+            // Each list shades by the row's own index: the 2nd, 4th, ... rows are grey, however
+            // often and in whatever order cells appear.
+            var satirlar = (viewCell.Parent as ListView)?.ItemsSource as System.Collections.IList;
+            isRowEven = satirlar != null && satirlar.IndexOf(viewCell.BindingContext) % 2 == 1;
             if (isRowEven)
             {
                 viewCell.View.BackgroundColor = Color.LightGray;
@@ -194,10 +200,6 @@ namespace DalsaVio.Views
             {
                 viewCell.View.BackgroundColor = Color.White;
             }
-            // One flag is shared by both lists and flips on every Appearing, so shading follows
-            // the order cells appear in, not the row index; recycled or re-shown cells can change
-            // colour.
-            isRowEven = !isRowEven;
         }
     }
 }

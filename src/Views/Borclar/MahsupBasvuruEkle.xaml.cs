@@ -19,7 +19,8 @@ namespace DalsaVio.Views.Borclar
         Model.Kimlik loginResult = JsonConvert.DeserializeObject<Kimlik>(Settings.GetSession("LoginUser"));
         /// <summary>
         /// Starts empty and is replaced by the service figures once the first load succeeds; the
-        /// recalculation sends this instance back, so those figures go with it.
+        /// recalculation sends this instance back, so those figures go with it, and always the
+        /// member's KimlikPK.
         /// </summary>
         MahsupModel mahsup = new MahsupModel();
 
@@ -75,6 +76,7 @@ namespace DalsaVio.Views.Borclar
             // The same service call serves both steps: WinzartId 1 fetches the current figures and
             // 2 recalculates them with the chosen instalment count.
             mahsup.WinzartId = 2;
+            mahsup.KimlikPK = loginResult.KimlikPK;
             // The entry is disabled and filled only by the stepper, which leaves it empty at zero,
             // so the "0" fallback sends zero instalments.
             mahsup.PnbTaksit = Convert.ToInt32(NRBTaksitSayisi.Text ?? "0");

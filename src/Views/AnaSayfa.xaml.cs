@@ -38,10 +38,10 @@ namespace DalsaVio.Views
                 var _sqliteManager = new SQLiteManager();
                 // Only one remembered user is kept. An existing row is overwritten with the
                 // current member, and a new one is inserted only when none exists yet.
-                var LoginUserList = _sqliteManager.Get("");
+                var kayitliKullanici = _sqliteManager.Get("");
                 LoginUserInfo loginUser = new LoginUserInfo();
 
-                if (LoginUserList == null)
+                if (kayitliKullanici == null)
                 {
                     loginUser.KullaniciAdi = String.Format("{0} {1}", KimlikModel.Adi.Trim(), KimlikModel.Soyadi.Trim());
                     loginUser.TcKimlik = KimlikModel.TcKimlikNo.ToString().Trim();
@@ -50,11 +50,11 @@ namespace DalsaVio.Views
                 }
                 else
                 {
-                    LoginUserList.KullaniciAdi = String.Format("{0} {1}", KimlikModel.Adi.Trim(), KimlikModel.Soyadi.Trim());
-                    LoginUserList.TcKimlik = KimlikModel.TcKimlikNo.ToString().Trim();
-                    LoginUserList.UyeNo = KimlikModel.UyeNo.ToString().Trim();
+                    kayitliKullanici.KullaniciAdi = String.Format("{0} {1}", KimlikModel.Adi.Trim(), KimlikModel.Soyadi.Trim());
+                    kayitliKullanici.TcKimlik = KimlikModel.TcKimlikNo.ToString().Trim();
+                    kayitliKullanici.UyeNo = KimlikModel.UyeNo.ToString().Trim();
 
-                    _sqliteManager.Update(LoginUserList);
+                    _sqliteManager.Update(kayitliKullanici);
                 }
             }
 

@@ -20,7 +20,7 @@ namespace DalsaVio.Views
     {
         ServiceManager servis = new ServiceManager();
         bool isRowEven;
-        HesaplarViewModel HesapModel = new HesaplarViewModel();
+        HesaplarViewModel HesaplarModel = new HesaplarViewModel();
         BorclarViewModel BorcModel = new BorclarViewModel();
 
         public AnaSayfaDetail()
@@ -38,7 +38,7 @@ namespace DalsaVio.Views
                 GetFons(Kullanici.KimlikPK);
                 GetDebtsSummary(Kullanici.KimlikPK);
                 GetLimits(Kullanici.KimlikPK);
-                lstVarliklarim.BindingContext = HesapModel;
+                lstVarliklarim.BindingContext = HesaplarModel;
                 lstBorclarim.BindingContext = BorcModel;
             }
             else { return; }
@@ -51,8 +51,8 @@ namespace DalsaVio.Views
             var hesaplar = JsonConvert.DeserializeObject<List<HesapModel>>(fonSonuc.Data.ToString());
             // Only accounts whose HesapDurumu equals 172 are listed, and the header total sums
             // those same rows.
-            HesapModel.Hesaplar = hesaplar.Where(w => w.HesapDurumu == 172).ToList();
-            lblToplamVarlik.Text = String.Format("Toplam: {0:C2}", HesapModel.Hesaplar.Sum(s => s.ToplamAnaPara));
+            HesaplarModel.Hesaplar = hesaplar.Where(w => w.HesapDurumu == 172).ToList();
+            lblToplamVarlik.Text = String.Format("Toplam: {0:C2}", HesaplarModel.Hesaplar.Sum(s => s.ToplamAnaPara));
         }
 
         private async void GetDebtsSummary(int kimlikpk)

@@ -3,17 +3,18 @@ namespace DalsaVio.Views.Borclar {
     
     
     public partial class Borclarim : global::Xamarin.Forms.TabbedPage {
-        private sealed class BorcSatiriSablonu {
+        private sealed class OdemePlaniSatiriSablonu {
             internal object[] parentValues;
             
             internal Borclarim root;
             
-            public BorcSatiriSablonu() {
+            public OdemePlaniSatiriSablonu() {
             }
             
             /// <summary>
-            /// Builds one debt row: a three-column grid (year, month, amount) wrapped in a shadowed
-            /// Frame inside a ViewCell. Each call creates new views, so rows share no controls.
+            /// Builds one payment plan row: a three-column grid (year, month, amount) wrapped in a
+            /// shadowed Frame inside a ViewCell. Each call creates new views, so rows share no
+            /// controls.
             /// </summary>
             internal object LoadDataTemplate() {
                 var grid = new Grid();

@@ -323,7 +323,7 @@ namespace DalsaVio.Views.Borclar
 
         object LoadBorclarimTemplate() => SenetSatiriTemplate().CreateContent();
 
-        object LoadOdemePlaniTemplate() => new BorcSatiriSablonu { root = this }.LoadDataTemplate();
+        object LoadOdemePlaniTemplate() => new OdemePlaniSatiriSablonu { root = this }.LoadDataTemplate();
 
         object LoadBorcTaleplerimTemplate() => BorcTaleplerimItemTemplate().CreateContent();
 

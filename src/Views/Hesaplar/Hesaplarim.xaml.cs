@@ -56,8 +56,8 @@ namespace DalsaVio.Views.Hesaplar
             // Selecting "Para Çek" happens after SekmeleriOlustur has added all four tabs and
             // after the fund list is loaded, so the page opens on withdrawal.
             this.CurrentPage = this.Children[1];
-            // Year and month must be set before BordroGetir, because HomePage sends these fields;
-            // left at zero the request would carry month 0 and year 0.
+            // Year and month must be set before BordroGetir, because BordroSatirlariGetir sends
+            // these fields; left at zero the request would carry month 0 and year 0.
             bordronunYili = DateTime.Now.Year;
             bordronunAyi = DateTime.Now.Month;
             // Setting these texts raises the TextChanged handlers, which check the range and can
@@ -528,18 +528,18 @@ namespace DalsaVio.Views.Hesaplar
         /// </summary>
         async void BordroGetir()
         {
-            List<BordroModel> home = await HomePage();
-            lstBordro.ItemsSource = home;
-            lblToplamBorc.Text = home.Sum(s => s.ToplamTahakkuk).ToString();
-            lblToplamTahsilat.Text = home.Sum(s => s.TahsilatToplam).ToString();
-            lblToplamKalan.Text = home.Sum(s => s.Kalan).ToString();
+            List<BordroModel> bordro = await BordroSatirlariGetir();
+            lstBordro.ItemsSource = bordro;
+            lblToplamBorc.Text = bordro.Sum(s => s.ToplamTahakkuk).ToString();
+            lblToplamTahsilat.Text = bordro.Sum(s => s.TahsilatToplam).ToString();
+            lblToplamKalan.Text = bordro.Sum(s => s.Kalan).ToString();
         }
 
         /// <summary>
         /// The server returns data for the month and year held in the fields, so every change to
         /// them must be followed by a call here.
         /// </summary>
-        public async Task<List<BordroModel>> HomePage()
+        public async Task<List<BordroModel>> BordroSatirlariGetir()
         {
             var Sonuc = await servis.GetBordro(loginResult.KimlikPK, $"{bordronunYili}{bordronunAyi:00}");
             return Sonuc.Result ? JsonConvert.DeserializeObject<List<BordroModel>>(Sonuc.Data.ToString()) : new List<BordroModel>();

@@ -51,25 +51,25 @@ namespace DalsaVio
 
         void txtGsmNo_TextChanged(object sender, TextChangedEventArgs e)
         {
-            var entryLenght = (Entry)sender;
+            var entry = (Entry)sender;
             // Assigning Text raises TextChanged again. The nested call sees the shortened text and
             // does nothing more, and this call stops here so that it does not put it back.
-            if (entryLenght.Text.Length > 12)
+            if (entry.Text.Length > 12)
             {
-                var text = entryLenght.Text;
+                var text = entry.Text;
                 text = text.Remove(text.Length - 1);
-                entryLenght.Text = text;
+                entry.Text = text;
                 return;
             }
             // Red marks an incomplete number. Exactly 12 characters, dashes included, turns it
             // black.
-            if (entryLenght.Text.Length < 12)
+            if (entry.Text.Length < 12)
             {
-                ((Entry)sender).TextColor = Color.Red;
+                entry.TextColor = Color.Red;
             }
             else
             {
-                ((Entry)sender).TextColor = Color.Black;
+                entry.TextColor = Color.Black;
             }
             if (!string.IsNullOrWhiteSpace(e.NewTextValue))
             {
@@ -83,36 +83,34 @@ namespace DalsaVio
                 // "555-123-4567". That is 12 characters, which is why 12 is the limit above.
                 if (name.Length == 3)
                 {
-                    var entry = (Entry)sender;
                     entry.Text = entry.Text + "-";
                 }
                 else if (name.Length == 7)
                 {
-                    var entry = (Entry)sender;
                     entry.Text = entry.Text + "-";
                 }
                 else
-                    ((Entry)sender).Text = e.NewTextValue;
+                    entry.Text = e.NewTextValue;
             }
         }
 
         void txtTcKimlik_TextChanged(object sender, TextChangedEventArgs e)
         {
-            var entryLenght = (Entry)sender;
+            var entry = (Entry)sender;
             // A typed 12th character is removed, keeping the ID at 11 characters at most.
-            if (entryLenght.Text.Length > 11)
+            if (entry.Text.Length > 11)
             {
-                var text = entryLenght.Text;
+                var text = entry.Text;
                 text = text.Remove(text.Length - 1);
-                entryLenght.Text = text;
+                entry.Text = text;
             }
-            if (entryLenght.Text.Length < 11)
+            if (entry.Text.Length < 11)
             {
-                ((Entry)sender).TextColor = Color.Red;
+                entry.TextColor = Color.Red;
             }
             else
             {
-                ((Entry)sender).TextColor = Color.Black;
+                entry.TextColor = Color.Black;
             }
         }
     }

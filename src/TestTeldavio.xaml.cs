@@ -37,8 +37,8 @@ namespace DalsaVio
             // null or has fewer than two parts.
             var val = result.Data.ToString().Split('|');
 
-            var kendi = val[0].ToString().Split(';').ToList();
-            var hesap = val[1].ToString().Split(';').ToList();
+            var kendi = val[0].Split(';').ToList();
+            var hesap = val[1].Split(';').ToList();
 
             // The second argument is the first field of the second part, and the third argument is
             // the first field of the first part, so the order of the two parts matters.

@@ -32,7 +32,7 @@ namespace DalsaVio.Views
                 // fields must be present in the session JSON.
                 labelKullanici.Text = String.Format(": {0} {1}", KimlikModel.Adi.Trim(), KimlikModel.Soyadi.Trim());
                 labelUyeno.Text = String.Format(": {0}", KimlikModel.UyeNo.Trim());
-                labelTcNo.Text = String.Format(": {0}", KimlikModel.TcKimlikNo.ToString().Trim());
+                labelTcNo.Text = String.Format(": {0}", KimlikModel.TcKimlikNo.Trim());
 
 
                 var _sqliteManager = new SQLiteManager();
@@ -44,15 +44,15 @@ namespace DalsaVio.Views
                 if (kayitliKullanici == null)
                 {
                     loginUser.KullaniciAdi = String.Format("{0} {1}", KimlikModel.Adi.Trim(), KimlikModel.Soyadi.Trim());
-                    loginUser.TcKimlik = KimlikModel.TcKimlikNo.ToString().Trim();
-                    loginUser.UyeNo = KimlikModel.UyeNo.ToString().Trim();
+                    loginUser.TcKimlik = KimlikModel.TcKimlikNo.Trim();
+                    loginUser.UyeNo = KimlikModel.UyeNo.Trim();
                     _sqliteManager.Insert(loginUser);
                 }
                 else
                 {
                     kayitliKullanici.KullaniciAdi = String.Format("{0} {1}", KimlikModel.Adi.Trim(), KimlikModel.Soyadi.Trim());
-                    kayitliKullanici.TcKimlik = KimlikModel.TcKimlikNo.ToString().Trim();
-                    kayitliKullanici.UyeNo = KimlikModel.UyeNo.ToString().Trim();
+                    kayitliKullanici.TcKimlik = KimlikModel.TcKimlikNo.Trim();
+                    kayitliKullanici.UyeNo = KimlikModel.UyeNo.Trim();
 
                     _sqliteManager.Update(kayitliKullanici);
                 }
@@ -103,7 +103,7 @@ namespace DalsaVio.Views
         {
             bool mesajSonuc = await DisplayAlert("Dikkat :", "Çıkış Yapmak İstediğinizden Eminmisiniz?", "Evet", "Hayır");
 
-            if (Convert.ToBoolean(mesajSonuc))
+            if (mesajSonuc)
             {
                 // All session values are cleared before showing Login, so the next GetClient sends
                 // no bearer header and the next AnaSayfa finds no user.

@@ -51,8 +51,8 @@ namespace DalsaVio.Views.Ayarlar
             // second message types, each separated by ';'. For example "A;B|X;Y" gives departments
             // A, B and types X, Y. With no '|' present, data[1] throws.
             string[] data = result.Data.ToString().Split('|');
-            var birimler = data[0].ToString().Split(';').ToList();
-            var BasvuruTurleri = data[1].ToString().Split(';').ToList();
+            var birimler = data[0].Split(';').ToList();
+            var BasvuruTurleri = data[1].Split(';').ToList();
 
             foreach (var item in birimler)
             {

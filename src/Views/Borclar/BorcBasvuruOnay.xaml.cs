@@ -59,9 +59,7 @@ namespace DalsaVio.Views.Borclar
 
             else
             {
-                DebtApplyModel SMSSonuc = JsonConvert.DeserializeObject<DebtApplyModel>(Sonuc.Data.ToString());
-
-                _basvuru = SMSSonuc;
+                _basvuru = JsonConvert.DeserializeObject<DebtApplyModel>(Sonuc.Data.ToString());
 
 
                 lytDogrula.IsVisible = true;
@@ -99,7 +97,7 @@ namespace DalsaVio.Views.Borclar
                 {
                     sifre_deneme += 1;
 
-                    await DisplayAlert("Dikkat:", string.Format("{0} {1} Hatalı Giriş Yaptınız.", Sonuc.Message, sifre_deneme.ToString()), "Tamam");
+                    await DisplayAlert("Dikkat:", string.Format("{0} {1} Hatalı Giriş Yaptınız.", Sonuc.Message, sifre_deneme), "Tamam");
 
                     if (sifre_deneme >= 3)
                     {

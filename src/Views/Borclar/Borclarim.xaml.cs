@@ -142,7 +142,6 @@ namespace DalsaVio.Views.Borclar
 
         private void ViewCell_Appearing(object sender, EventArgs e)
         {
-            var list = (List<HesapModel>)lstBorclarim.ItemsSource;
             var cell = (ViewCell)sender;
             var hesap = (HesapModel)cell.BindingContext;
             if (hesap != null)
@@ -256,7 +255,6 @@ namespace DalsaVio.Views.Borclar
 
         private void BorcTaleplerim_ViewCell_Appearing(object sender, EventArgs e)
         {
-            var list = (List<KimlikBorcBasvuruModel>)lstBorcTaleplerim.ItemsSource;
             var cell = (ViewCell)sender;
             var Talep = (KimlikBorcBasvuruModel)cell.BindingContext;
             if (Talep != null)

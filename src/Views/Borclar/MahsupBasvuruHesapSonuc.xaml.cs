@@ -19,14 +19,12 @@ namespace DalsaVio.Views.Borclar
 
             mahsup = mahsupSonuc;
 
-            // Convert.ToDecimal and "{0:C}" follow the current culture, so the currency symbol and
-            // separators depend on the device locale.
-            txtNrbAnapara.Text = string.Format("{0:C}", Convert.ToDecimal(mahsupSonuc.PnbMahsupAnapara));
-            txtNrbFaiz.Text = string.Format("{0:C}", Convert.ToDecimal(mahsupSonuc.PnbMahsupFaiz));
-            // PnbOran is not passed through Convert.ToDecimal, so "{0:C}" formats the rate as
-            // currency only if its type is numeric.
+            // "{0:C}" follows the current culture, so the currency symbol and separators depend on
+            // the device locale.
+            txtNrbAnapara.Text = string.Format("{0:C}", mahsupSonuc.PnbMahsupAnapara);
+            txtNrbFaiz.Text = string.Format("{0:C}", mahsupSonuc.PnbMahsupFaiz);
             NrbFaizAcikalama.Text = string.Format("Karpayı {0:C}", mahsupSonuc.PnbOran);
-            txtNrbTaksitTutari.Text = string.Format("{0:C}", Convert.ToDecimal(mahsupSonuc.PnbYeniAylikOdeme));
+            txtNrbTaksitTutari.Text = string.Format("{0:C}", mahsupSonuc.PnbYeniAylikOdeme);
             txtNrbTaksitSayisi.Text = mahsupSonuc.PnbTaksit.ToString();
         }
 

@@ -44,7 +44,7 @@ namespace DalsaVio.Views.Hesaplar
             if (!Sonuc.Result)
             {
                 sifre_deneme++;
-                await DisplayAlert("Dikkat:", $"{Sonuc.Message} {sifre_deneme.ToString()} Hatalı Giriş Yaptınız.", "Tamam");
+                await DisplayAlert("Dikkat:", $"{Sonuc.Message} {sifre_deneme} Hatalı Giriş Yaptınız.", "Tamam");
                 if (sifre_deneme >= 3)
                 {
                     await Navigation.PushModalAsync(new IslemSonuc("Başvuru İptal Edildi.."));

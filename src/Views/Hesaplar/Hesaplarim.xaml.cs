@@ -594,8 +594,8 @@ namespace DalsaVio.Views.Hesaplar
                 // resets the lower limit to 0 and drops the selected row with it.
                 sonAidatTutari = (double)(e.SelectedItem as HesapModel).AylikOdemeTutari;
                 seciliAidat = (e.SelectedItem as HesapModel);
-                txtGuncellenecekFon.Text = (e.SelectedItem as HesapModel).HesapTanimAdi;
-                txtaidattutari.Text = (e.SelectedItem as HesapModel).AylikOdemeTutari.ToString();
+                txtGuncellenecekFon.Text = seciliAidat.HesapTanimAdi;
+                txtaidattutari.Text = seciliAidat.AylikOdemeTutari.ToString();
             }
             else
             {

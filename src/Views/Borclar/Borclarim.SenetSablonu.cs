@@ -16,8 +16,8 @@ namespace DalsaVio.Views.Borclar
             return new DataTemplate(() =>
             {
                 var cell = new ViewCell();
-                // Each card reports when it appears, which is what drives the paged loading while
-                // scrolling.
+                // Each card reports when it appears, so ViewCell_Appearing can grey a settled
+                // account.
                 cell.Appearing += ViewCell_Appearing;
 
                 var grid = new Grid();

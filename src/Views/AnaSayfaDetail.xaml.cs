@@ -19,7 +19,6 @@ namespace DalsaVio.Views
     public partial class AnaSayfaDetail : ContentPage
     {
         ServiceManager servis = new ServiceManager();
-        bool isRowEven;
         HesaplarViewModel HesaplarModel = new HesaplarViewModel();
         BorclarViewModel BorcModel = new BorclarViewModel();
 
@@ -191,7 +190,7 @@ namespace DalsaVio.Views
             // Each list shades by the row's own index: the 2nd, 4th, ... rows are grey, however
             // often and in whatever order cells appear.
             var satirlar = (viewCell.Parent as ListView)?.ItemsSource as System.Collections.IList;
-            isRowEven = satirlar != null && satirlar.IndexOf(viewCell.BindingContext) % 2 == 1;
+            var isRowEven = satirlar != null && satirlar.IndexOf(viewCell.BindingContext) % 2 == 1;
             if (isRowEven)
             {
                 viewCell.View.BackgroundColor = Color.LightGray;
